@@ -1,5 +1,4 @@
 namespace OLB_Center {
-    using OLB_Center.Properties;
     
     
     /// <summary>

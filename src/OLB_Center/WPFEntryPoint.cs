@@ -1,8 +1,5 @@
 using System;
 using System.Windows.Forms;
-using OLB_Center.WPF.View.HostView;
-using OLB_Center.WPF.ViewModel.Main;
-using OLB_Center.WPF.ViewModel.OLBEventHandler;
 using System.Windows.Threading;
 
 namespace OLB_Center

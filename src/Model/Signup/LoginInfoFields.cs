@@ -1,5 +1,3 @@
-using SYRALOR.Financial.Foundation.Framework.Model;
-
 namespace OLB_Center.WPF.Model.Signup
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using ManagedCommon.BusienssObjects;
-using OLB_Center.WPF.Model.Core;
 using System.Windows.Media;
 
 namespace OLB_Center.WPF.Model.Signup

@@ -6,7 +6,6 @@ using ManagedCommon.Commands;
 
 using OLB_Center.WPF.Resources;
 using OLB_Center.WPF.Model.Signup;
-using OLB_Center.WPF.Logging;
 using ManagedCommon.Utils;
 
 namespace OLB_Center.WPF.ViewModel.Signup

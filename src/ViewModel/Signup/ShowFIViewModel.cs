@@ -9,7 +9,6 @@ using OLB_Center.WPF.Resources;
 using OLB_Center.WPF.Model.Signup;
 using ManagedCommon.BusienssObjects;
 using NotifyPropertyChangedBase = ManagedCommon.BusienssObjects.BusinessBase;
-using OLB_Center.WPF.Logging;
 
 namespace OLB_Center.WPF.ViewModel.Signup
 {

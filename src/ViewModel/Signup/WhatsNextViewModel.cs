@@ -1,4 +1,5 @@
 using ManagedCommon.BusienssObjects;
+using ManagedCommon.Commands;
 using OLB_Center.WPF.Resources;
 using OLBCustomerCentralClient;
 using System.Windows.Input;
@@ -14,7 +15,10 @@ namespace OLB_Center.WPF.ViewModel.Signup
         private ICommand _IGotoBankingCenter;
 
         public WhatsNextViewModel()
-        { }
+        {
+            GotoChooseFICommand = new DelegateCommand<object>(OnGotoChooseFICommandExecuted);
+            GotoBankingCenterCommand = new DelegateCommand<object>(OnGotoBankingCenterCommandExecuted);
+        }
         /// <summary>
         /// For go to Choose FI screen command
         /// </summary>

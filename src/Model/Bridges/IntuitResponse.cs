@@ -1,0 +1,56 @@
+namespace OLB_Center.WPF.Model.Bridges
+{
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Xml.Serialization;
+
+    /// <summary>
+    /// The identity service's reply: the realm's accounts and whether each is subscribed to the app.
+    /// </summary>
+    [XmlRoot("IntuitResponse")]
+    public class IntuitResponse
+    {
+        [XmlArray("Accounts")]
+        [XmlArrayItem("Account")]
+        public List<IntuitAccount> Accounts { get; set; }
+    }
+
+    public class IntuitAccount
+    {
+        public string AccountId { get; set; }
+        /// <summary>
+        /// Set for credit card accounts only.
+        /// </summary>
+        public string CCNumber { get; set; }
+        public bool SubscribedToApp { get; set; }
+    }
+
+    class IDSResponseWrapper
+    {
+        private readonly List<IntuitAccount> _accounts;
+
+        /// <summary>
+        /// A null response holds no accounts.
+        /// </summary>
+        public IDSResponseWrapper(IntuitResponse response)
+        {
+            _accounts = response?.Accounts ?? new List<IntuitAccount>();
+        }
+
+        public List<string> GetAccIDsSubscribedToApp()
+        {
+            return _accounts.Where(account => account.SubscribedToApp).Select(account => account.AccountId).ToList();
+        }
+
+        public List<string> GetAccIDsNotSubscribedToApp()
+        {
+            return _accounts.Where(account => !account.SubscribedToApp).Select(account => account.AccountId).ToList();
+        }
+
+        public List<string> GetCCNumsSubscribedToApp()
+        {
+            return _accounts.Where(account => account.SubscribedToApp && !string.IsNullOrEmpty(account.CCNumber))
+                            .Select(account => account.CCNumber).ToList();
+        }
+    }
+}
