@@ -25,6 +25,7 @@ namespace OLB_Center.WPF.Utils
         /// </summary>
         public static void LaunchFdpWidgetInExternalBrowser(string url, string bankName, int launchType, string kbLink)
         {
+            TraceMessage.Info("IDX::LaunchFdpWidgetInExternalBrowser: opening " + url);
             try
             {
                 Process.Start(url);
