@@ -71,7 +71,7 @@ public abstract class BankFeedsTestBase : Xunit.IClassFixture<BankFeedsFixture>
         Helper = new BankFeedsServiceHelper();
     }
 
-    protected BankFeedsServiceHelper Helper { get; set; }
+    protected BankFeedsServiceHelper Helper { get; }
 
     protected static void Set(string name, string value)
     {

@@ -78,16 +78,16 @@ public class BankFeedsServiceHelperTests : BankFeedsTestBase
         Assert.Single(JArray.Parse(Helper.SetFdpTransactionStatus(marked)));
         Assert.Equal(2, Unmatched(1));
 
-        Helper.FireAcquireTransactionsRequest();
+        // Fired from instances of their own, whose threads would otherwise share this one's status.
+        new BankFeedsServiceHelper().FireAcquireTransactionsRequest();
         WaitFor(() => Unmatched(2) == 1);
 
         Helper.AcquireAccountsRequest(JsonConvert.SerializeObject(new[] { new FDPAccount { coaRecNum = "1", balance = "250.00" } }));
         Assert.Equal("250.00", GetAccount(1).balance);
         string modified = GetAccount(2).lastModifiedDate;
         Thread.Sleep(20);
-        Helper.FireAcquireAccountsRequest();
-        WaitFor(() => new BankFeedsServiceHelper().GetAllAccountsForRealm().Contains("\"coaRecNum\":\"2\"")
-                      && GetAccount(2).lastModifiedDate != modified);
+        new BankFeedsServiceHelper().FireAcquireAccountsRequest();
+        WaitFor(() => GetAccount(2).lastModifiedDate != modified);
     }
 
     [Fact]

@@ -56,7 +56,7 @@ public class SignupModelTests
     public void AMissingPopularListEndsInIniFileInvalidWithCategoryDetail()
     {
         string working = Environment.CurrentDirectory;
-        Environment.CurrentDirectory = Path.GetTempPath();
+        Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
         try
         {
             FIDIRParserException e = Assert.Throws<FIDIRParserException>(() => new MockSignupManager().GetSignupModel());
