@@ -68,6 +68,8 @@ public class SearchTests
         Assert.Empty(engine.FindExact("harbo"));
         Assert.Equal(new[] { "Harbor Federal", "Harbor Trust" }, Names(engine.Find("harbo")));
         Assert.False(engine.IsValidSearch(" - "));
+        Assert.False(engine.IsValidSearch(null));
+        Assert.Empty(engine.Find(null));
         Assert.Equal(2, engine.Size());
     }
 

@@ -12,10 +12,10 @@ namespace OLB_Center.WPF.Model.Bridges
     {
         [XmlArray("Accounts")]
         [XmlArrayItem("Account")]
-        public List<IntuitAccount> Accounts { get; set; }
+        public List<IDSAccount> Accounts { get; set; }
     }
 
-    public class IntuitAccount
+    public class IDSAccount
     {
         public string AccountId { get; set; }
         /// <summary>
@@ -27,14 +27,14 @@ namespace OLB_Center.WPF.Model.Bridges
 
     class IDSResponseWrapper
     {
-        private readonly List<IntuitAccount> _accounts;
+        private readonly List<IDSAccount> _accounts;
 
         /// <summary>
         /// A null response holds no accounts.
         /// </summary>
         public IDSResponseWrapper(IntuitResponse response)
         {
-            _accounts = response?.Accounts ?? new List<IntuitAccount>();
+            _accounts = response?.Accounts ?? new List<IDSAccount>();
         }
 
         public List<string> GetAccIDsSubscribedToApp()

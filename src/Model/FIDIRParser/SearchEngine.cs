@@ -162,7 +162,7 @@ namespace OLB_Center.WPF.Model.FIDIRParser
         {
             List<KeyValuePair<int, string>> words = new List<KeyValuePair<int, string>>();
             int start = -1;
-            for (int i = 0; i <= (text ?? string.Empty).Length; i++)
+            for (int i = 0; text != null && i <= text.Length; i++)
             {
                 bool inWord = i < text.Length && IsWordChar(text[i]);
                 if (inWord && start < 0)

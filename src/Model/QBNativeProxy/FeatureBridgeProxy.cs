@@ -7,14 +7,14 @@ namespace OLB_Center.WPF.Model.QBNativeProxy
 {
     class FeatureBridgeProxy
     {
-        [DllImport("FeaturesBridge.DLL", EntryPoint = "GetRealmId")]
+        [DllImport("FeaturesBridge.DLL", EntryPoint = "GetRealmId", CallingConvention = CallingConvention.Cdecl)]
         private static extern int GetRealmIdFromHost([MarshalAs(UnmanagedType.LPStr)] StringBuilder realmId, int size);
 
-        [DllImport("FeaturesBridge.DLL", EntryPoint = "GetOauthBasedWebResponse")]
+        [DllImport("FeaturesBridge.DLL", EntryPoint = "GetOauthBasedWebResponse", CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.LPStr)]
         private static extern String GetOauthBasedWebResponseFromHost([MarshalAs(UnmanagedType.LPStr)] String url);
 
-        [DllImport("FeaturesBridge.DLL", EntryPoint = "IsUserMasterAdminOfRealm")]
+        [DllImport("FeaturesBridge.DLL", EntryPoint = "IsUserMasterAdminOfRealm", CallingConvention = CallingConvention.Cdecl)]
         private static extern bool IsUserMasterAdminOfRealmFromHost([MarshalAs(UnmanagedType.LPStr)] StringBuilder realmId, int size);
 
         static readonly int REALMIDMAXLEN = 64;
