@@ -12,8 +12,7 @@ namespace StandIns
 
         public static bool IsOn(string name)
         {
-            string value = Get(name);
-            return value == "1" || value.Equals("true", StringComparison.OrdinalIgnoreCase);
+            return Get(name) == "1";
         }
     }
 }

@@ -5,7 +5,6 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
-#include <strings.h>
 
 static int signed_in(void)
 {
@@ -60,6 +59,6 @@ int IsUserMasterAdminOfRealm(char *buf, int size)
 {
     if (buf && size > 0 && !*buf) GetRealmId(buf, size);
     const char *a = getenv("OLB_MASTER_ADMIN");
-    return a && (strcmp(a, "1") == 0 || strcasecmp(a, "true") == 0)
+    return a && strcmp(a, "1") == 0
         && buf && *realm() && strcmp(buf, realm()) == 0;
 }

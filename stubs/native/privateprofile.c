@@ -23,8 +23,14 @@ static char *to8(const uint16_t *w)
             c = 0x10000 + ((c - 0xD800) << 10) + (w[++i] - 0xDC00);
         if (c < 0x80) *p++ = c;
         else if (c < 0x800) *p++ = 0xC0 | c >> 6;
-        else if (c < 0x10000) *p++ = 0xE0 | c >> 12, *p++ = 0x80 | (c >> 6 & 0x3F);
-        else *p++ = 0xF0 | c >> 18, *p++ = 0x80 | (c >> 12 & 0x3F), *p++ = 0x80 | (c >> 6 & 0x3F);
+        else if (c < 0x10000) {
+            *p++ = 0xE0 | c >> 12;
+            *p++ = 0x80 | (c >> 6 & 0x3F);
+        } else {
+            *p++ = 0xF0 | c >> 18;
+            *p++ = 0x80 | (c >> 12 & 0x3F);
+            *p++ = 0x80 | (c >> 6 & 0x3F);
+        }
         if (c >= 0x80) *p++ = 0x80 | (c & 0x3F);
     }
     *p = 0;
@@ -49,7 +55,10 @@ static size_t to16(const char *s, size_t n, uint16_t *w)
         }
         if (c > 0x10FFFF) c = 0xFFFD;
         if (c >= 0x10000) {
-            if (w) w[m] = 0xD800 + ((c - 0x10000) >> 10), w[m + 1] = 0xDC00 + (c & 0x3FF);
+            if (w) {
+                w[m] = 0xD800 + ((c - 0x10000) >> 10);
+                w[m + 1] = 0xDC00 + (c & 0x3FF);
+            }
             m += 2;
         } else {
             if (w) w[m] = c;
@@ -101,13 +110,14 @@ static char *path8(const uint16_t *file)
     return p;
 }
 
-static const char bom[] = "\xEF\xBB\xBF";
-
 static int blank(char c) { return c == ' ' || c == '\t' || c == '\r'; }
 
 static str trim(str t)
 {
-    while (t.n && blank(*t.s)) t.s++, t.n--;
+    while (t.n && blank(*t.s)) {
+        t.s++;
+        t.n--;
+    }
     while (t.n && blank(t.s[t.n - 1])) t.n--;
     return t;
 }
@@ -150,8 +160,12 @@ static int parse(str l, str *a, str *b)
         return 1;
     }
     if (!l.n || *l.s == ';' || !(q = memchr(l.s, '=', l.n))) return 0;
-    a->s = l.s, a->n = q - l.s, *a = trim(*a);
-    b->s = q + 1, b->n = l.s + l.n - b->s, *b = trim(*b);
+    a->s = l.s;
+    a->n = q - l.s;
+    *a = trim(*a);
+    b->s = q + 1;
+    b->n = l.s + l.n - b->s;
+    *b = trim(*b);
     return 2;
 }
 
@@ -165,31 +179,32 @@ int GetPrivateProfileStringW(const uint16_t *app, const uint16_t *key, const uin
     const char *p = buf ? buf : "", *e = p + n;
     str A = mkstr(a8), K = mkstr(k8), l, x, y;
     int in = 0, r = -1;
-    if (n >= 3 && !memcmp(p, bom, 3)) p += 3;
     if (!app || !key) {
         if ((list = malloc(n + 1)))
             while (next(&p, e, &l)) {
                 int t = parse(l, &x, &y);
                 if (t == 1) in = app && same(x, A);
-                if (app ? in && t == 2 : t == 1) memcpy(list + ln, x.s, x.n), ln += x.n, list[ln++] = 0;
+                if (app ? in && t == 2 : t == 1) {
+                    memcpy(list + ln, x.s, x.n);
+                    ln += x.n;
+                    list[ln++] = 0;
+                }
             }
         r = put(ret, size, list, ln, 1);
     } else {
         while (r < 0 && next(&p, e, &l)) {
             int t = parse(l, &x, &y);
             if (t == 1) in = same(x, A);
-            else if (t == 2 && in && same(x, K)) {
-                if (y.n >= 2 && (*y.s == '"' || *y.s == '\'') && y.s[y.n - 1] == *y.s) y.s++, y.n -= 2;
-                r = put(ret, size, y.s, y.n, 0);
-            }
+            else if (t == 2 && in && same(x, K)) r = put(ret, size, y.s, y.n, 0);
         }
-        if (r < 0) {
-            size_t dn = d8 ? strlen(d8) : 0;
-            while (dn && (d8[dn - 1] == ' ' || d8[dn - 1] == '\t')) dn--;
-            r = put(ret, size, d8 ? d8 : "", dn, 0);
-        }
+        if (r < 0) r = put(ret, size, d8 ? d8 : "", d8 ? strlen(d8) : 0, 0);
     }
-    free(a8), free(k8), free(d8), free(path), free(buf), free(list);
+    free(a8);
+    free(k8);
+    free(d8);
+    free(path);
+    free(buf);
+    free(list);
     return r;
 }
 
@@ -206,8 +221,6 @@ int WritePrivateProfileStringW(const uint16_t *app, const uint16_t *key, const u
     if (!buf && (!k8 || !v8)) { ok = 1; goto out; }
     const char *b = buf ? buf : "", *e = b + n, *p, *nl;
     str A = mkstr(a8), K = mkstr(k8), l, x, y;
-    int hasbom = n >= 3 && !memcmp(b, bom, 3);
-    if (hasbom) b += 3;
     const char *eol = (nl = memchr(b, '\n', e - b)) && nl > b && nl[-1] == '\r' ? "\r\n" : "\n";
     /* A new key goes after the last non-blank line of the first matching section. */
     for (i = 0, p = b; next(&p, e, &l); i++) {
@@ -215,18 +228,23 @@ int WritePrivateProfileStringW(const uint16_t *app, const uint16_t *key, const u
         if (t == 1) {
             in = same(x, A);
             if (sec == 1) sec = 2;
-            if (in && !sec) sec = 1, ins = i;
+            if (in && !sec) {
+                sec = 1;
+                ins = i;
+            }
         } else if (sec == 1 && trim(l).n) ins = i;
         if (t == 2 && in && same(x, K)) has = 1;
     }
     if (!(f = fopen(path, "wb"))) goto out;
-    if (hasbom) fwrite(bom, 1, 3, f);
     for (i = 0, p = b, in = 0; next(&p, e, &l); i++) {
         int t = parse(l, &x, &y);
         if (t == 1) in = same(x, A);
         if (in && !k8) continue;
         if (in && t == 2 && same(x, K) && !done) {
-            if (v8) fprintf(f, "%s=%s%s", k8, v8, eol), done = 1;
+            if (v8) {
+                fprintf(f, "%s=%s%s", k8, v8, eol);
+                done = 1;
+            }
             continue;
         }
         fwrite(l.s, 1, l.n, f);
@@ -238,6 +256,10 @@ int WritePrivateProfileStringW(const uint16_t *app, const uint16_t *key, const u
     ok = !ferror(f);
     ok = !fclose(f) && ok;
 out:
-    free(a8), free(k8), free(v8), free(path), free(buf);
+    free(a8);
+    free(k8);
+    free(v8);
+    free(path);
+    free(buf);
     return ok;
 }

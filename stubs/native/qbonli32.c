@@ -3,7 +3,6 @@
 #define _POSIX_C_SOURCE 200809L
 #include <stdlib.h>
 #include <string.h>
-#include <strings.h>
 
 struct pref { char *name, *value; struct pref *next; };
 static struct pref *prefs;
@@ -45,7 +44,7 @@ void WritePreferencesToDB(const char *name, const char *value, int encrypt)
 int IsBankFeedsExpressMode(void)
 {
     const char *e = getenv("OLB_EXPRESS_MODE");
-    return e && (strcmp(e, "1") == 0 || strcasecmp(e, "true") == 0);
+    return e && strcmp(e, "1") == 0;
 }
 
 void SetAcquireTransactionCompletedStatus(int status)
