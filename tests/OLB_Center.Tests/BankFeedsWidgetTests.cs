@@ -76,6 +76,9 @@ public class BankFeedsWidgetTests : BankFeedsTestBase
 
         AgentOLBCenter.GetInstance.HandleNotification("RefreshConnection", "{\"connectionStatus\":\"ERROR\",\"detail\":{\"code\":\"FDP-999\"}}");
         Assert.DoesNotContain(ExternalLaunch, Traced(() => Helper.LaunchRefreshWidgetEx(Bid, "fdp-1", "", "1234")));
+
+        AgentOLBCenter.GetInstance.HandleNotification("RefreshConnection", "{\"connectionStatus\":\"ERROR\"}");
+        Assert.DoesNotContain(ExternalLaunch, Traced(() => Helper.LaunchRefreshWidgetEx(Bid, "fdp-1", "", "1234")));
     }
 
     [Fact]

@@ -28,7 +28,7 @@ namespace OLB_Center.WPF.Model.QBNativeProxy
             bool retVal = true;
             try
             {
-                WritePreferencesToDB(prefName, prefValue, false);
+                WritePreferencesToDB(prefName, prefValue, bEncrypt);
             }
             catch(Exception e)
             {
@@ -49,7 +49,7 @@ namespace OLB_Center.WPF.Model.QBNativeProxy
 
             try
             {
-                ReadPreferencesFromDB(prefName, val, false);
+                ReadPreferencesFromDB(prefName, val, bEncrypt);
                 retVal = val.ToString();
             }
             catch (Exception e)

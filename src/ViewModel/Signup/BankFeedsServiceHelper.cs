@@ -1008,9 +1008,8 @@ namespace OLB_Center.WPF.ViewModel.Signup
                             if (acctInfo != null && acctInfo.connectionStatus != "SUCCESS")
                             {
                                 RefreshError error = JsonConvert.DeserializeObject<RefreshError>(widgetResponse);
-                                // Throws if detail is missing. Nothing on this path catches it, so
-                                // the exception reaches the caller.
-                                string detailErrorCode = error.detail.code;
+                                // A reply without detail has no error code, and stays embedded.
+                                string detailErrorCode = error?.detail?.code;
                                 if (!string.IsNullOrEmpty(detailErrorCode))
                                 {
                                     // Strips the "FDP-" prefix. For example, "FDP-108" becomes

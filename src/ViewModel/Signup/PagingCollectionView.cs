@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -73,14 +74,15 @@ namespace OLB_Center.WPF.ViewModel.Signup
         {
             get
             {
-                // The last page can be partial: 25 items, page 3, 10 per page gives 5.
+                // The last page can be partial: 25 items, page 3, 10 per page gives 5. A page past
+                // the end of the list holds none.
                 if (_itemsPerPage < this.ListCount - (this.CurrentPage - 1) * _itemsPerPage)
                 {
                     return _itemsPerPage;
                 }
                 else
                 {
-                    return this.ListCount - (this.CurrentPage - 1) * _itemsPerPage;
+                    return Math.Max(0, this.ListCount - (this.CurrentPage - 1) * _itemsPerPage);
                 }
             }
         }
