@@ -8,9 +8,9 @@ namespace OLB_Center.WPF.Utils
         public const string DCE_FDP_BANKFEEDSSERVICE_ENDPOINT = "BankFeedsServiceEndpoint";
         public const string DCE_FDPWORKFLOW_KEY = "OLBEWC_V2";
 
-        protected static string GetConfigValue(string key1, string key2)
+        protected static string GetConfigValue(string section, string key)
         {
-            return ManagedConfigEngine.ConfigEngine.Instance.GetValue(key1, key2);
+            return ManagedConfigEngine.ConfigEngine.Instance.GetValue(section, key);
         }
 
         public static string GetBankFeedsServiceUrlfromDCE()

@@ -13,7 +13,7 @@ namespace OLB_Center.WPF.Model.Bridges
         public IDSBridge(string currentIDSConfiguration, string XMLResponse)
         {
             string webResponse = string.Empty;
-            IntuitResponse intituteResponse=null;
+            IntuitResponse intuitResponse=null;
             if (XMLResponse==null)
             {
                 bool falseValue = false;
@@ -36,8 +36,8 @@ namespace OLB_Center.WPF.Model.Bridges
             }
             // An empty or null reply does not throw here. It yields a null IntuitResponse, and
             // that null is what the wrapper receives.
-            intituteResponse = DeserializeWebResponce(webResponse);
-            this.iDSResponseWrapper = new IDSResponseWrapper(intituteResponse);
+            intuitResponse = DeserializeWebResponce(webResponse);
+            this.iDSResponseWrapper = new IDSResponseWrapper(intuitResponse);
         }
 
         public bool IAMDialogStatus

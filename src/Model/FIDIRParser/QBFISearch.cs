@@ -19,9 +19,9 @@ namespace OLB_Center.WPF.Model.FIDIRParser
                 {
                     // If BankId does not parse, TryParse sets the number to 0, not -1, and the
                     // record is still indexed.
-                    long serviceznr = -1;
-                    long.TryParse(entry.Value.BankId, out serviceznr);
-                    FISearchResult r = new FISearchResult(entry.Value.IsActiveFi, serviceznr, SearchType.CONTENT_SERVICE_NAME, serviceznr, entry.Value.FiName);
+                    long bankId = -1;
+                    long.TryParse(entry.Value.BankId, out bankId);
+                    FISearchResult r = new FISearchResult(entry.Value.IsActiveFi, bankId, SearchType.CONTENT_SERVICE_NAME, bankId, entry.Value.FiName);
                     _searchEngine.Insert(entry.Key, r);
                 }
             }

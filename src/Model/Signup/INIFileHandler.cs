@@ -52,11 +52,10 @@ namespace OLB_Center.WPF.Model.Signup
 			return array[0];
 		}
 
-		public void SetDatFileString(string sCategory, string sKey, string sDefaultValue)
+		public void SetDatFileString(string sCategory, string sKey, string sValue)
 		{
-			// Writes the value to the key, creating the file, section or key as needed; despite
-			// its name, sDefaultValue is the value written.
-			WritePrivateProfileString(sCategory, sKey, sDefaultValue, sDatFile);
+			// Writes the value to the key, creating the file, section or key as needed.
+			WritePrivateProfileString(sCategory, sKey, sValue, sDatFile);
 		}
 	}
 }

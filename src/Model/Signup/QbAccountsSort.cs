@@ -45,10 +45,10 @@ namespace OLB_Center.WPF.Model.Signup
 			}
 			// Type uses ordinal order, name is case-insensitive in the current culture; for
 			// example, Bank and Checking sorts before Bank and savings.
-			int num = string.CompareOrdinal(leftAccount.AccountType, rightAccount.AccountType);
-			if (num != 0)
+			int typeComparison = string.CompareOrdinal(leftAccount.AccountType, rightAccount.AccountType);
+			if (typeComparison != 0)
 			{
-				return num;
+				return typeComparison;
 			}
 			return string.Compare(leftAccount.AccntName, rightAccount.AccntName, true, CultureInfo.CurrentCulture);
 		}

@@ -29,14 +29,14 @@ namespace OLB_Center.WPF.Model.Signup
         /// A failure throws an Exception whose Message is the enumFIDIRReturnType number and whose
         /// InnerException, where fields failed, carries the enumHelperFIDIRReturnType bits.
         /// </summary>
-        public SignupModel(string sFIDIRPath, string configEngineExeName)
+        public SignupModel(string sFIDIRPath, string popularFIsIniFile)
         {
             enumFIDIRReturnType result = _fiList.Load(sFIDIRPath);
             if (result != enumFIDIRReturnType.kFIDIRSuccess)
             {
                 throw LoadFailure(result, _fiList.HelperReturnType);
             }
-            enumHelperFIDIRReturnType iniResult = LoadPopularFIs(new INIFileHandler(configEngineExeName));
+            enumHelperFIDIRReturnType iniResult = LoadPopularFIs(new INIFileHandler(popularFIsIniFile));
             if (iniResult != enumHelperFIDIRReturnType.kFIDIRHelperSuccess)
             {
                 throw LoadFailure(enumFIDIRReturnType.kINIFileInvalid, iniResult);

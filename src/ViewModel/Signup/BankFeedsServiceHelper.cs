@@ -157,9 +157,9 @@ namespace OLB_Center.WPF.ViewModel.Signup
 	            }
 	            else
 	            {
-		            CCExceptionHandling.CCExceptionBase gmpProxyExceptionBase = new CCExceptionHandling.CCExceptionBase(oAuth2Error);
+		            CCExceptionHandling.CCExceptionBase oAuth2Exception = new CCExceptionHandling.CCExceptionBase(oAuth2Error);
 					TraceMessage.Error("EWC::PAutManager::PopulateBearerToken: Bearer Token is null");
-					throw gmpProxyExceptionBase;
+					throw oAuth2Exception;
 	            }
 			}
 			catch
@@ -820,11 +820,11 @@ namespace OLB_Center.WPF.ViewModel.Signup
                         responseHeaders.Add(key, responseHdrCollection.Get(key));
                     }
                     // Use StreamReader to get the response strings
-                    using (Stream stacksResponseStream = response.GetResponseStream())
+                    using (Stream responseStream = response.GetResponseStream())
                     {
-                        using (StreamReader stacksResponseReader = new StreamReader(stacksResponseStream))
+                        using (StreamReader responseReader = new StreamReader(responseStream))
                         {
-                            strResponse = stacksResponseReader.ReadToEnd();
+                            strResponse = responseReader.ReadToEnd();
                         }
                     }
                 }
@@ -984,11 +984,11 @@ namespace OLB_Center.WPF.ViewModel.Signup
                                         // assumed to be stored in lower case.
                                         if (!string.IsNullOrEmpty(code) && Utils.Utils.IDX_3_0_ErrorCodeList.Contains(code.ToLower()))
                                         {
-                                            var dbgowtext = "IDXComposableAPIs - LaunchRefreshWidgetEx:Plugin sent error response: " + errorResponse?.Code +
+                                            var dbgTxt = "IDXComposableAPIs - LaunchRefreshWidgetEx:Plugin sent error response: " + errorResponse?.Code +
                                                             " message: " + errorResponse?.Message;
-                                            TraceMessage.Info(dbgowtext);
+                                            TraceMessage.Info(dbgTxt);
                                             SupportEmbeddedBrowser = false;
-                                            Helper.TrackingToSplunkAndDataLake(dbgowtext);
+                                            Helper.TrackingToSplunkAndDataLake(dbgTxt);
                                             LaunchRefreshWidgetInExternalBrowser(fdpAccountIdList, startDate, accountNumber, SupportEmbeddedBrowser,
                                                                                  bankName, ewcDiscoWarningKbLink, credentialSet, providerId);
                                         }

@@ -32,12 +32,12 @@ namespace OLB_Center.WPF.ViewModel.Signup
             
             // Verbatim string, so every backslash is literal: the path starts with a dot followed
             // by four backslashes.
-            string configEngineExeName = @".\\\\PopularFIs.ini";
+            string popularFIsIniFile = @".\\\\PopularFIs.ini";
 
             SignupModel signupModel = null;
             try
             {
-                signupModel = new SignupModel(sFIDIRPath, configEngineExeName);
+                signupModel = new SignupModel(sFIDIRPath, popularFIsIniFile);
                 signupModel.SetupProxy = mocksetup;
             }
             catch (Exception ex)
