@@ -27,14 +27,10 @@ namespace OLB_Center
 
             try
             {
-                IntPtr result = IntPtr.Zero;
-
                 // Each call builds a fresh controller and replaces the previous one, so later
                 // notifications go only to the most recently opened panel.
                 m_ctrl = new UIMasterController_OLBCenter();
-                result = m_ctrl.RunOLB_Center(strSchema, strXMLData, nVal);  
-              
-                return result;
+                return m_ctrl.RunOLB_Center(strSchema, strXMLData, nVal);
 
             }
             catch (Exception ex)

@@ -16,15 +16,14 @@ namespace OLB_Center.WPF.Model.Bridges
             IntuitResponse intuitResponse=null;
             if (XMLResponse==null)
             {
-                bool falseValue = false;
                 webResponse = GetIDSWebResponse(currentIDSConfiguration);
                 // This is set before the check below. A null reply, such as when no realm id is
                 // found, still leaves IAMDialogStatus true.
                 IAMDialogStatus = true;
-                // The proxy can return the literal text "False", which is false.ToString(). That
+                // The proxy can return the literal text "False", which is bool.FalseString. That
                 // reply is treated as a declined sign-in: the reply is emptied and IAMDialogStatus
                 // is set to false.
-                if (webResponse == falseValue.ToString())
+                if (webResponse == bool.FalseString)
                 {
                     webResponse = String.Empty;
                     IAMDialogStatus = false;

@@ -96,14 +96,12 @@ namespace OLB_Center.WPF.ViewModel.Signup
 				object returnedValue = null;
 				if (qbIdentityManager != null)
 				{
-					string propertyName = "Instance";
 					// Invoke's target argument is ignored for a static property getter, so passing
 					// this has no effect here.
-					object qbInstance = qbIdentityManager.GetProperty(propertyName).GetMethod.Invoke(this, null);
+					object qbInstance = qbIdentityManager.GetProperty("Instance").GetMethod.Invoke(this, null);
 					MethodInfo method = qbIdentityManager.GetMethod("GetCurrentIAMUser");
 					if (method != null)
 					{
-						method.GetParameters();
 						returnedValue = method.Invoke(qbInstance, null);
 					}
 				}
@@ -164,7 +162,7 @@ namespace OLB_Center.WPF.ViewModel.Signup
 			}
 			catch
 			{
-                TraceMessage.Error(String.Format("EWC::CC Error: Native Exception"));
+                TraceMessage.Error("EWC::CC Error: Native Exception");
 			}
 			return retValue;
 		}
@@ -453,7 +451,6 @@ namespace OLB_Center.WPF.ViewModel.Signup
 		public bool DeleteCOAAndTransactiobsFromOnlineDB(int recId)
 		{
 			bool deleteStatus = false;
-			string responseStr = string.Empty;
             Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
             try
             {
@@ -547,7 +544,6 @@ namespace OLB_Center.WPF.ViewModel.Signup
         public void FireAcquireTransactionsRequest()
         {
             new Thread(() => {
-                string responseStr = string.Empty;
                 Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
                 try
                 {
@@ -568,7 +564,6 @@ namespace OLB_Center.WPF.ViewModel.Signup
         /// </summary>
         public void AcquireTransactionsRequest(int recId)
         {
-            string responseStr = string.Empty;
             Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
             try
             {
@@ -583,7 +578,6 @@ namespace OLB_Center.WPF.ViewModel.Signup
 
         public void AcquireAccountsRequest(string accountsPayload)
         {
-            string responseStr = string.Empty;
             Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
             try
             {
@@ -604,7 +598,6 @@ namespace OLB_Center.WPF.ViewModel.Signup
         public void FireAcquireAccountsRequest()
         {
             new Thread(() => {
-                string responseStr = string.Empty;
                 Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
                 try
                 {
@@ -838,7 +831,7 @@ namespace OLB_Center.WPF.ViewModel.Signup
                     var webResponse = (HttpWebResponse)webEx.Response;
                     networkCallStatus = (int)webResponse.StatusCode;
 
-                    responseHdrCollection = ((HttpWebResponse)webEx.Response).Headers;
+                    responseHdrCollection = webResponse.Headers;
                     foreach (var key in responseHdrCollection.AllKeys)
                     {
                         // Dictionary.Add throws if a key is already present. That exception
@@ -1035,8 +1028,7 @@ namespace OLB_Center.WPF.ViewModel.Signup
         public void LaunchRefreshWidgetInExternalBrowser(string fdpAccountIdList, string startDate, string accountNumber, bool SupportEmbeddedBrowser, 
                                                          string bankName, string kbLink, string credentialSet = "", string providerId = "")
         {
-            string launchUrl = string.Empty;
-            launchUrl = CCConfigurationManager.GetFDPRefreshConnectionUrl();
+            string launchUrl = CCConfigurationManager.GetFDPRefreshConnectionUrl();
             string addQueryParams = "?providerId=" + providerId;
             launchUrl += addQueryParams;
 

@@ -44,14 +44,11 @@ namespace OLB_Center.WPF.ViewModel.Signup
             {
                 // Error handling shows a message. If the handler returns, signupModel stays null
                 // and the method returns null.
-                OLB_Center.WPF.Model.FIDIRParser.enumExceptionHandlerOptions exceptOption = OLB_Center.WPF.Model.FIDIRParser.enumExceptionHandlerOptions.kDisplayMessage;
-                OLB_Center.WPF.Model.FIDIRParser.ExceptionHandler.ThrowFIDIRException(ex, exceptOption);
+                ExceptionHandler.ThrowFIDIRException(ex, enumExceptionHandlerOptions.kDisplayMessage);
             }
 
             if (signupModel != null)
             {
-                signupModel.CCSignUp = signup;
-                
                 signupModel.CCSignUp = signup;
                 signupModel.CCDownload = mockCCManager.GetTransactionDownload();
                 return signupModel;
