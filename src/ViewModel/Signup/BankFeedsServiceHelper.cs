@@ -49,7 +49,7 @@ namespace OLB_Center.WPF.ViewModel.Signup
 		/// </summary>
 		private string realmId = FeatureBridgeProxy.GetRealmId();
         private string bearerToken = string.Empty;
-        private int networkCallStatus = 200;
+        private int networkCallStatus = (int)AcquireTransactionsRequestHelper.HttpStatusCode.OK;
         private string localIP = GetLocalIPAddress();
         private WebHeaderCollection responseHdrCollection;
         /// <summary>
@@ -1072,14 +1072,14 @@ namespace OLB_Center.WPF.ViewModel.Signup
             string fdpAccountId = string.Empty;
             string refreshStartDate = string.Empty;
             GetAccountResponse accountResponse = new GetAccountResponse();
-            int code = 404;
+            int code = (int)AcquireTransactionsRequestHelper.HttpStatusCode.NOT_FOUND;
             string response = string.Empty;
             BankFeedsWidgetResponseManager.GetInstance.ClearRefreshWidgetResponse();
             bool isSuccess = GetAccountForQbdtCoA(recId, ref accountResponse, ref code, ref response);
             // In express mode only, tells the user that the linked Intuit account has changed.
             // This relies on GetAccountForQbdtCoA setting code and response even when the call
             // fails.
-            if (code == 404 && response.Contains("Account does not exist") && IsBankFeedsExpressMode())
+            if (code == (int)AcquireTransactionsRequestHelper.HttpStatusCode.NOT_FOUND && response.Contains("Account does not exist") && IsBankFeedsExpressMode())
             {
                 // Launch dialog to inform about the change
                 string msgBox = "There’s been a change to the Intuit Account associated with this company file.\nTo download your transactions, you need to set up bank feeds again.";
